@@ -1,0 +1,189 @@
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.ModelBinding;
+using TelreTo.Selmenex.Enums;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+
+namespace TelreTo.Selmenex.Extensions
+{
+    /// <summary>
+    /// Turns MVC model state into error lists and JSON results for the client.
+    /// </summary>
+    public static class ModelStateExtensions
+    {
+        /// <summary>
+        /// An error without a message is accepted only when the entry has no raw value; a posted
+        /// value with an empty message makes this throw.
+        /// </summary>
+        private static string GetErrorMessage(ModelError error, ModelStateEntry modelState)
+        {
+            if (error.ErrorMessage.HasValue())
+            {
+                return error.ErrorMessage;
+            }
+
+            if (modelState.RawValue is null)
+            {
+                return error.ErrorMessage;
+            }
+
+            throw new InvalidOperationException("Value not valid for property");
+        }
+
+        private static Dictionary<string, object> SerializeModelState(ModelStateEntry modelState)
+        {
+            var result = new Dictionary<string, object>
+            {
+                {
+                    "errors", modelState.Errors.Select(x => GetErrorMessage(x, modelState))
+                }
+            };
+            return result;
+        }
+
+        public static object SerializeErrors(this ModelStateDictionary modelState)
+        {
+            // The lambda picks the value, so the result is keyed by whatever ToDictionary(object)
+            // yields for each entry, not by the model-state key.
+            return modelState.ToDictionary(key =>
+            {
+                return SerializeModelState(key.Value);
+            });
+        }
+
+        public static List<string> GetModelStateErrorMessages(this ModelStateDictionary modelStateDictionary)
+        {
+            var keyValuePairs = new List<string>();
+
+            foreach (var item in modelStateDictionary)
+            {
+                var key = item.Key;
+                var errorCollection = item.Value.Errors;
+                if (errorCollection is null || errorCollection.Count == 0)
+                {
+                    continue;   
+                }
+
+                // Message is not reset per error, so an error with neither a message nor an
+                // exception repeats the previous error's text for the same key.
+                string message = null;
+                foreach (var error in errorCollection)
+                {
+                    if (string.IsNullOrEmpty(error.ErrorMessage))
+                    {
+                        if (error.Exception != null)
+                        {
+                            message = error.Exception.Message;
+                        }
+                    }
+                    else
+                    {
+                        message = error.ErrorMessage;
+                    }
+
+                    if (!(message is null))
+                    {
+                        // Example: key "Email" with message "Required" becomes "Email:Required".
+                        keyValuePairs.Add(string.Format("{0}:{1}", key, message));
+                    }
+                }
+            }
+
+            return keyValuePairs;
+        }
+
+        public static List<ModelValidationResult> AsValidationResult(this ModelStateDictionary modelState)
+        {
+            var result = new List<ModelValidationResult>();
+            foreach (var kv in modelState)
+            {
+                // The empty key holds model-level errors; those are left out of the result.
+                if (string.IsNullOrEmpty(kv.Key))
+                {
+                    continue;
+                }
+
+                if (kv.Value.ValidationState != ModelValidationState.Valid)
+                {
+                    // An exception message, when present, replaces all of the entry's error
+                    // messages with that single HTML-encoded message.
+                    if (kv.Value.Errors.Any(x => x.Exception != null))
+                    {
+                        var error = kv.Value.Errors.FirstOrDefault(x => x.Exception != null);
+                        if (!string.IsNullOrEmpty(error.Exception.Message))
+                        {
+                            var message = WebUtility.HtmlEncode(error.Exception.Message);
+                            result.Add(new ModelValidationResult
+                            {
+                                Name = kv.Key,
+                                Messages = new List<String> { message }
+                            });
+                            continue;
+                        }
+                    }
+                    // Reached when no error carries an exception or the exception message is
+                    // empty; each message is HTML-encoded.
+                    result.Add(new ModelValidationResult
+                    {
+                        Name = kv.Key,
+                        Messages = kv.Value.Errors.Select(x => WebUtility.HtmlEncode(x.ErrorMessage)).ToList()
+                    });
+                }
+            }
+
+            return result;
+        }
+
+        public static List<ModelValidationResult> AsValidationResult<TModel>(this ModelStateDictionary modelState)
+        {
+            var results = new List<ModelValidationResult>();
+            var validationResult = AsValidationResult(modelState);
+            if (validationResult.Any())
+            {
+                var type = typeof(TModel);
+                foreach (var item in validationResult)
+                {
+                    var obj = new ModelValidationResult
+                    {
+                        Name = item.Name,
+                        Messages = item.Messages
+                    };
+
+                    // Replaces the key with the property's Display name; keys that are not
+                    // top-level property names, such as "Address.City", keep the raw key.
+                    var prop = type.GetProperty(item.Name);
+                    if (!(prop is null))
+                    {
+                        var attribute = prop.GetCustomAttribute<DisplayAttribute>();
+                        if (attribute!=null)
+                        {
+                            obj.Name = attribute.Name;
+                        }
+                    }
+                    results.Add(obj);
+                }
+            }
+
+            return results;
+        }
+
+        public static JsonResult AsInvalidWebResult(this ModelStateDictionary modelState)
+        {
+            // Always flagged as an error with the "Invalid" message, despite the "Success" title.
+            return new JsonResult(new WebResult(
+                        msg: "Invalid", title: "Success", ResultState.Error, position: ResultPosition.TopFullWidth,
+                        value: AsValidationResult(modelState), showResult: true));
+        }
+
+        public static JsonResult AsInvalidWebResult<TModel>(this ModelStateDictionary modelState)
+        {
+            return new JsonResult(new WebResult(
+                        msg: "Invalid", title: "Success", ResultState.Error, position: ResultPosition.TopFullWidth,
+                        value: AsValidationResult<TModel>(modelState), showResult: true));
+        }
+    }
+}
