@@ -6,6 +6,7 @@
  * composers.
  */
 using Microsoft.AspNetCore.DataProtection;
+using Microsoft.AspNetCore.DataProtection.KeyManagement;
 using Microsoft.AspNetCore.DataProtection.Repositories;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc.Infrastructure;
@@ -40,6 +41,9 @@ namespace TelreTo.Selmenex
             services.TryAddSingleton<IDataProtectorProvider, DefaultDataProtectorProvider>();
             services.TryAddSingleton<ICompressor, DefaultGZipCompressor>();
             services.TryAddSingleton<IXmlRepository, XmlRepositoryProvider>();
+            // Data protection reads its key store from its options, not from the container.
+            services.AddOptions<KeyManagementOptions>()
+                    .Configure<IXmlRepository>((options, repository) => options.XmlRepository = repository);
         }
 
         public static void AddTelreTo(this IServiceCollection services)

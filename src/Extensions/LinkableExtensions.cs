@@ -53,8 +53,8 @@ namespace TelreTo.Selmenex.Extensions
         public static string CreateUrl(this INavigatable navigatable, ViewContext viewContext)
         {
             var urlHelper = GetUrlGenerator(viewContext);
-            // The current request's query string is never carried into the generated link.
-            var url = urlHelper.Generate(viewContext, navigatable, appendQueryString: false);
+            // A protected descriptor gets the routed protected URL, not the raw query-string form.
+            var url = urlHelper.Generate(viewContext, navigatable, isRawProtectedUrl: false);
             return url;
         }
 

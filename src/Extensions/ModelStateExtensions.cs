@@ -175,15 +175,15 @@ namespace TelreTo.Selmenex.Extensions
         {
             // Always flagged as an error with the "Invalid" message, despite the "Success" title.
             return new JsonResult(new WebResult(
-                        msg: "Invalid", title: "Success", ResultState.Error, position: ResultPosition.TopFullWidth,
-                        value: AsValidationResult(modelState), showResult: true));
+                        title: "Success", content: "Invalid", ResultState.Error, position: ResultPosition.TopFullWidth,
+                        validations: AsValidationResult(modelState)));
         }
 
         public static JsonResult AsInvalidWebResult<TModel>(this ModelStateDictionary modelState)
         {
             return new JsonResult(new WebResult(
-                        msg: "Invalid", title: "Success", ResultState.Error, position: ResultPosition.TopFullWidth,
-                        value: AsValidationResult<TModel>(modelState), showResult: true));
+                        title: "Success", content: "Invalid", ResultState.Error, position: ResultPosition.TopFullWidth,
+                        validations: AsValidationResult<TModel>(modelState)));
         }
     }
 }

@@ -51,13 +51,13 @@ namespace TelreTo.Selmenex.Components.AutoComplete
 
         public AutoCompleteDataSourceBuilder Read(string actionName, string controllerName, object routeValues)
         {
-            dataSource.Url = SetOperationUrl(actionName, controllerName, routeValues, isJson: false);
+            dataSource.Url = SetOperationUrl(actionName, controllerName, routeValues);
             return this;
         }
 
         public AutoCompleteDataSourceBuilder Read(string actionName, string controllerName)
         {
-            dataSource.Url = SetOperationUrl(actionName, controllerName, null, isJson: false);
+            dataSource.Url = SetOperationUrl(actionName, controllerName, null);
             return this;
         }
 

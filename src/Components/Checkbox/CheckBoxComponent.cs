@@ -49,7 +49,7 @@ namespace TelreTo.Selmenex.Components.Checkbox
                 result = htmlAttributes as IDictionary<string, object>;
                 if (result == null)
                 {
-                    result = HtmlHelper.AnonymousObjectToHtmlAttributes(htmlAttributes);
+                    result = Microsoft.AspNetCore.Mvc.ViewFeatures.HtmlHelper.AnonymousObjectToHtmlAttributes(htmlAttributes);
                 }
             }
             return result;
@@ -58,7 +58,7 @@ namespace TelreTo.Selmenex.Components.Checkbox
         protected TagBuilder GenerateCheckBox(string expression, bool? isChecked, object htmlAttributes)
         {
             // A model value that parses as a boolean overrides the isChecked argument.
-            var modelExplorer = ModelExplorerFactory();
+            var modelExplorer = ModelExplorerFactory?.Invoke();
 
             if (modelExplorer != null && modelExplorer.Model != null
                 && bool.TryParse(modelExplorer.Model.ToString(), out bool checkedValue))

@@ -75,7 +75,7 @@ namespace TelreTo.Selmenex.Components.Hidden
                 value = Convert.ToBase64String(bytes);
             }
 
-            var modelExplorer = ModelExplorerFactory();
+            var modelExplorer = ModelExplorerFactory?.Invoke();
             var dictionary = GetHtmlAttributeDictionaryOrNull(htmlAttributes);
 
             // View data is consulted only when no value is given, so a null Value falls back to

@@ -69,7 +69,7 @@ namespace TelreTo.Selmenex.Components.Password
         {
             // The model explorer is fetched before the attributes are built and is passed to the
             // generator unchanged.
-            var modelExplorer = ModelExplorerFactory();
+            var modelExplorer = ModelExplorerFactory?.Invoke();
             var dictionary = GetHtmlAttributeDictionaryOrNull(htmlAttributes);
 
             // useViewData is false, so only the explicit Value is used as the field value.

@@ -111,7 +111,7 @@ namespace TelreTo.Selmenex.Components.Radio
             object htmlAttributes)
         {
             var dictionary = GetHtmlAttributeDictionaryOrNull(htmlAttributes);
-            var modelExplorer = ModelExplorerFactory();
+            var modelExplorer = ModelExplorerFactory?.Invoke();
 
             if (modelExplorer == null)
             {
@@ -190,7 +190,7 @@ namespace TelreTo.Selmenex.Components.Radio
 
             var direction = string.Empty;
             // The padding spaces around the class names keep them apart from the fixed classes.
-            if(Direction == CheckableDirection.Horizontal)
+            if(Direction == CheckableDirection.Horizontally)
             {
                 direction = " custom-control-inline ";
             }

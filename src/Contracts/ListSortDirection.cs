@@ -1,0 +1,8 @@
+namespace TelreTo.Contracts
+{
+    public enum ListSortDirection
+    {
+        Ascending,
+        Descending
+    }
+}
