@@ -55,8 +55,8 @@ namespace TelreTo.Selmenex.Components
         protected virtual ComponentExplorer GetComponentExplorer<TResult>(Expression<Func<TModel, TResult>> expression, object value = null)
         {
             var name = GetExpressionNameInternal(expression);
-            // The expression is passed as the container object of the property explorer.
-            var explorer = ModelExplorer.GetExplorerForProperty(name, (object)expression);
+            // The property explorer reads its model from Model, so checkables see the model's value.
+            var explorer = ModelExplorer.GetExplorerForProperty(name);
             // Only null counts as "no value": an explicit false or 0 is kept as it is.
             if (value == null)
             {

@@ -47,9 +47,8 @@ namespace TelreTo.Selmenex.Extensions
 
         public static object SerializeErrors(this ModelStateDictionary modelState)
         {
-            // The lambda picks the value, so the result is keyed by whatever ToDictionary(object)
-            // yields for each entry, not by the model-state key.
-            return modelState.ToDictionary(key =>
+            // Keyed by the model-state key, each entry holding its error messages.
+            return modelState.ToDictionary(key => key.Key, key =>
             {
                 return SerializeModelState(key.Value);
             });

@@ -154,6 +154,17 @@ namespace TelreTo.Selmenex.Components.Extensions
             sb.Append(formatted);
         }
 
+        /// <summary>
+        /// Shows the text of the item whose id the cell holds, as enum columns do.
+        /// </summary>
+        private static void BindForeignColumn<T>(GridColumn<T> column, string visibility, string orderable, StringBuilder sb) where T : class
+        {
+            var jsPropName = GetPropertyDataFromType(column.ModelMetadata, column.PropertyName.ToCamelCase());
+            var keyTextPairs = (column.Items ?? new List<IdTextPair>()).Select(x => new KeyTextPair { Key = x.Id, Text = x.Text }).ToList();
+            var serialized = column.Component.JsonSerializer.SerializeCamelCase(keyTextPairs);
+            sb.AppendFormat(DataRenderFormat, column.PropertyName, jsPropName, visibility, orderable, "function (data, type, row, meta) { var items = " + serialized + "; return " + Globals.PrefixJs + ".utils.enumConverter(data, items); }");
+        }
+
         private static void BindComposableColumn<T>(GridColumn<T> column, StringBuilder sb) where T : class
         {
             var propertyName = column.PropertyName;
@@ -180,6 +191,9 @@ namespace TelreTo.Selmenex.Components.Extensions
                     break;
                 case ColumnType.Template:
                     BindTemplateColumn<T>(column, visibility, orderable, sb);
+                    break;
+                case ColumnType.Foreign:
+                    BindForeignColumn<T>(column, visibility, orderable, sb);
                     break;
                 case ColumnType.Link:
                     BindLinkColumn<T>(column, visibility, "false", sb);

@@ -50,10 +50,10 @@ namespace TelreTo.Selmenex.Components.Grid
         protected override void WriteHtml(TextWriter writer)
         {
             // The filter panel is rendered before the table so its markup comes first in the
-            // output.
+            // output, into the grid's own writer so both land where the grid is written.
             if (this.FilterPanel != null)
             {
-                this.FilterPanel.Render();
+                writer.Write(this.FilterPanel.ToHtmlString());
             }
 
             var theadTrTagBuilder = new TagBuilder("tr");
