@@ -113,6 +113,8 @@ namespace TelreTo.Selmenex.Tests
             Assert.Contains("<label for=\"\">Mail</label>", html);
             Assert.Contains("<label class=\"control-label\" for=\"\">Born</label>", html);
             Assert.Contains("<div class=\"form-group\"><label class=\"\">Full Name</label><div class=\"\"><input class=\"form-control\" data-bind=\"selmenexValue: name\" id=\"Name\" name=\"Name\" type=\"text\" value=\"Ada\" />", html);
+            // The group's binding auto-complete starts from the group's value, Female.
+            Assert.Matches("<div class=\"form-group\"><label class=\"col-3\">Gender</label><div class=\"\"><select data-bind=\"selmenexValue: gender, selmenexAutoComplete: \\{[^\"]*&quot;initialValues&quot;:\\[&quot;2&quot;\\]\\}\" id=\"Gender\" name=\"Gender\"><option></option></select></div></div>", html);
         }
 
         [Fact]

@@ -109,12 +109,12 @@ namespace TelreTo.Selmenex.Components.Bootstrap
         }
 
         /// <summary>
-        /// The expression is passed in as the value. A non-null argument always skips the ViewData
-        /// lookup, so the component receives the expression object itself as its value.
+        /// The expression gives the value's type; the value is the group's own, read from ViewData
+        /// by the group name like the other inputs.
         /// </summary>
         public virtual AutoCompleteBindingBuilder<TResult> BindAutoCompleteFor<TResult>(Expression<System.Func<TModel, TResult>> expression)
         {
-            var v = GetComponentExplorer(expression);
+            var v = GetComponentExplorer();
             var value = v.Value;
             // An enum value is replaced by its hash code, which for enums equals the underlying
             // integer, so the client sees a number rather than the member name.
