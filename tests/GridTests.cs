@@ -64,8 +64,13 @@ namespace TelreTo.Selmenex.Tests
         public async Task AGridInAPartialKeepsItsFilterPanelBesideIt()
         {
             var html = await _factory.GetPageAsync("/");
+            var grid = ScriptOf(html, "pg");
 
-            Assert.Matches("<div id=\"pgFilter\" name=\"pgFilter\"></div><script>[^<]*</script><table class=\"table table-striped table-bordered\" id=\"pg\"", html);
+            Assert.Matches("<div id=\"pgFilter\" name=\"pgFilter\"></div><script>[^<]*</script><table class=\"table table-striped table-bordered\" id=\"pg\" name=\"pg\" style=\"width:100%\"><thead><tr><th class=\"desktop\">Who</th></tr>", html);
+            // The global filter leaves the bound panel's filters in place.
+            Assert.Contains("\"globalFilterId\":\"globalFilter\",\"useGlobalFilter\":true,", grid);
+            Assert.Contains("requestHttpMethod: 'POST',data: function(d) { d.metadata = 'TelreTo.Selmenex.Example.Models.PersonModel';d.filters = jQuery('#pgFilter').data('selmenexFilterPanel').invoke;},}", grid);
+            Assert.Contains("\"buttons\":[\"copy\",\"csv\"],\"oTableTools\":{\"sRowSelect\":\"multi\",\"aButtons\":[{sExtends: 'select_all',", grid);
         }
 
         [Fact]
