@@ -15,7 +15,7 @@ namespace TelreTo.Selmenex.Providers
         {
             lock (_elements)
             {
-                return _elements.ConvertAll(x => new XElement(x)).AsReadOnly();
+                return _elements.ToArray();
             }
         }
 
@@ -23,7 +23,7 @@ namespace TelreTo.Selmenex.Providers
         {
             lock (_elements)
             {
-                _elements.Add(new XElement(element));
+                _elements.Add(element);
             }
         }
     }
