@@ -19,7 +19,7 @@ namespace TelreTo.Contracts
 
         public ColumnOrderDescriptor ConvertToDescriptor(string member)
         {
-            var direction = Dir == "desc" ? ListSortDirection.Descending : ListSortDirection.Ascending;
+            var direction = Dir == TelreTo.Selmenex.Globals.SortDescending ? ListSortDirection.Descending : ListSortDirection.Ascending;
             return new ColumnOrderDescriptor(member, direction);
         }
     }
