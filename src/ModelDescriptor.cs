@@ -48,7 +48,7 @@ namespace TelreTo.Selmenex
 
         protected override void Serialize(IDictionary<string, object> value)
         {
-            _jsonSerializer.Serialize(value);
+            value.Add(nameof(Fields), Fields);
         }
     }
 

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using TelreTo.Contracts;
+using TelreTo.Selmenex.Components;
 using TelreTo.Selmenex.Example.Models;
 using TelreTo.Selmenex.Extensions;
 using Xunit;
@@ -66,7 +67,9 @@ namespace TelreTo.Selmenex.Tests
             var html = await _factory.GetPageAsync("/");
             var grid = ScriptOf(html, "pg");
 
-            Assert.Matches("<div id=\"pgFilter\" name=\"pgFilter\"></div><script>[^<]*</script><table class=\"table table-striped table-bordered\" id=\"pg\" name=\"pg\" style=\"width:100%\"><thead><tr><th class=\"desktop\">Who</th></tr>", html);
+            Assert.Matches("<div id=\"pgFilter\" name=\"pgFilter\"></div><script>[^<]*</script><table class=\"table table-striped table-bordered\" id=\"pg\" name=\"pg\" style=\"width:100%\"><thead><tr><th class=\"desktop\">Who</th><th>City</th></tr>", html);
+            // A nested property finds its metadata on the type that holds it.
+            Assert.Contains("{\"name\": \"Address.City\", \"data\":{ ", grid);
             // The global filter leaves the bound panel's filters in place.
             Assert.Contains("\"globalFilterId\":\"globalFilter\",\"useGlobalFilter\":true,", grid);
             Assert.Contains("requestHttpMethod: 'POST',data: function(d) { d.metadata = 'TelreTo.Selmenex.Example.Models.PersonModel';d.filters = jQuery('#pgFilter').data('selmenexFilterPanel').invoke;},}", grid);
@@ -131,9 +134,11 @@ namespace TelreTo.Selmenex.Tests
 
             var forFilter = typeof(Sample).AsPropertyDefinitionsForFilter(viewContext);
             var forViewModel = typeof(Sample).AsPropertyDefinitionsForViewModel(viewContext, true, "Beta");
+            var withoutBeta = typeof(Sample).AsPropertyDefinitionsForFilter(viewContext, false, "Beta");
 
             Assert.Equal(new[] { "First", "Second", "Zed", "Beta", "Kind", "Numbers", "Tags", "Last" }, forFilter.Select(x => x.Name));
             Assert.Equal(new[] { "first", "second", "zed", "hidden", "kind", "numbers", "tags", "last" }, forViewModel.Select(x => x.Name));
+            Assert.DoesNotContain("Beta", withoutBeta.Select(x => x.Name));
             var first = forFilter[0];
             Assert.Equal(("select", "eq"), (first.InputType, first.DefaultFilterBehavior));
             Assert.True(forFilter.Single(x => x.Name == "Second").IsArray);
@@ -142,6 +147,14 @@ namespace TelreTo.Selmenex.Tests
             Assert.Equal(new object[] { 1L, 2L }, forFilter.Single(x => x.Name == "Kind").Items.Select(x => x.Key));
             Assert.Equal("sw", forFilter.Single(x => x.Name == "Last").DefaultFilterBehavior);
             Assert.Throws<ArgumentOutOfRangeException>(() => typeof(Unmapped).AsPropertyDefinitionsForFilter(viewContext));
+        }
+
+        [Fact]
+        public void ResponsiveClassNamesThatDifferInCaseAreOneKey()
+        {
+            var names = new HashSet<ResponsiveClassNames> { ResponsiveClassNames.Desktop, new ResponsiveClassNames("Desktop") };
+
+            Assert.Single(names);
         }
 
         [Fact]

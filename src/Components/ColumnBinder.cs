@@ -31,12 +31,22 @@ namespace TelreTo.Selmenex.Components
 
         /// <summary>
         /// Returns the model expression text, such as "Address.City" for x =&gt; x.Address.City,
-        /// which the metadata lookups below use as the property name.
+        /// which the columns below keep as their property name.
         /// </summary>
         protected string GetExpressionNameInternal<TProperty>(Expression<Func<TModel, TProperty>> expression)
         {
             var result = ModelExpressionProvider.GetExpressionText(expression);
             return result;
+        }
+
+        /// <summary>
+        /// Reads the metadata of the selected member on the type that holds it, so x =&gt;
+        /// x.Address.City gives City's metadata on the Address type.
+        /// </summary>
+        protected ModelMetadata GetMetadataInternal<TProperty>(Expression<Func<TModel, TProperty>> expression)
+        {
+            var member = (MemberExpression)expression.Body;
+            return Component.HtmlHelper.MetadataProvider.GetMetadataForProperty(member.Expression.Type, member.Member.Name);
         }
 
         /// <summary>
@@ -49,9 +59,8 @@ namespace TelreTo.Selmenex.Components
             var pName = GetExpressionNameInternal(propertySelector);
 
             var propName = Component.GetFullHtmlFieldName(pName);
-            // Lookup is by name on TModel, so a nested path like "Address.City" is passed whole as
-            // a single property name to the metadata provider.
-            var metadata = Component.HtmlHelper.MetadataProvider.GetMetadataForProperty(typeof(TModel), pName);
+            // Lookup is by the selected member, so a nested path like "Address.City" finds City.
+            var metadata = GetMetadataInternal(propertySelector);
             // Header falls back from DisplayName to the plain property name; a non-empty
             // displayPropName overrides both.
             var headerText = string.IsNullOrEmpty(metadata.DisplayName) ? metadata.PropertyName : metadata.DisplayName;
@@ -86,7 +95,7 @@ namespace TelreTo.Selmenex.Components
             var pName = GetExpressionNameInternal(propertySelector);
 
             var propName = Component.GetFullHtmlFieldName(pName);
-            var metadata = Component.HtmlHelper.MetadataProvider.GetMetadataForProperty(typeof(TModel), pName);
+            var metadata = GetMetadataInternal(propertySelector);
             var headerText = string.IsNullOrEmpty(metadata.DisplayName) ? metadata.PropertyName : metadata.DisplayName;
 
             Column = new GridColumn<TModel>(Component)
@@ -147,7 +156,7 @@ namespace TelreTo.Selmenex.Components
         {
             var pName = GetExpressionNameInternal(propertySelector);
             var urlProperties = properties.Select(x => PropertyHelper.GetPropertyInfo(x)).Select(x => x.Name);
-            var metadata = Component.HtmlHelper.MetadataProvider.GetMetadataForProperty(typeof(TModel), pName);
+            var metadata = GetMetadataInternal(propertySelector);
 
             Column = new GridColumn<TModel>(Component)
             {
@@ -171,7 +180,7 @@ namespace TelreTo.Selmenex.Components
         {
             var pName = GetExpressionNameInternal(propertySelector);
             var propName = Component.GetFullHtmlFieldName(pName);
-            var metadata = Component.HtmlHelper.MetadataProvider.GetMetadataForProperty(typeof(TModel), pName);
+            var metadata = GetMetadataInternal(propertySelector);
 
             Column = new GridColumn<TModel>(Component)
             {

@@ -70,7 +70,7 @@ namespace TelreTo.Selmenex.Components
         {
             if (_hashcode == 0)
             {
-                _hashcode = _className.GetHashCode();
+                _hashcode = StringComparer.OrdinalIgnoreCase.GetHashCode(_className);
             }
 
             return _hashcode;

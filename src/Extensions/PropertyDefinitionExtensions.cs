@@ -51,7 +51,7 @@ namespace TelreTo.Selmenex.Extensions
         };
 
         /// <summary>
-        /// Keyed by type name, casing mode and filter mode; excludeProperties and the registered
+        /// Keyed by type name, casing mode, filter mode and excluded properties; the registered
         /// filters are not in the key, so the first result is reused for later calls that differ
         /// only in those.
         /// </summary>
@@ -73,9 +73,9 @@ namespace TelreTo.Selmenex.Extensions
         private static List<PropertyDefinition> GetPropertyDefinitions(Type type, 
             ViewContext viewContext, bool includeDisabledFilter, bool asCamelCase = false, params string[] excludeProperties)
         {
-            // Example: type "App.User" with camel case on and filter mode off gives
-            // "App.UserTrueFalse".
-            var key = string.Concat(type.FullName, asCamelCase.ToString(), includeDisabledFilter.ToString());
+            // Example: type "App.User" with camel case on, filter mode off and "Id" excluded gives
+            // "App.UserTrueFalseId".
+            var key = string.Concat(type.FullName, asCamelCase.ToString(), includeDisabledFilter.ToString(), string.Join(",", excludeProperties));
             if (PropertiesCache.TryGetValue(key, out List<PropertyDefinition> propertyDefinitions))
             {
                 return propertyDefinitions;

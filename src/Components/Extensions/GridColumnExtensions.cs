@@ -72,9 +72,8 @@ namespace TelreTo.Selmenex.Components.Extensions
                 jsPropName = GetPropertyData(column.Name);
             }
 
-            // ModelMetadata is used here without a null check, so a property column without
-            // metadata throws at this point.
-            if (column.ModelMetadata.ModelType.IsEnumType())
+            // A property column without metadata is written as plain data.
+            if (column.ModelMetadata?.ModelType.IsEnumType() == true)
             {
                 var keyTextPairs = EnumHelper.GetSelectList(column.ModelMetadata.ModelType).ToList();
                 var serialized = column.Component.JsonSerializer.SerializeCamelCase(keyTextPairs);
@@ -82,7 +81,7 @@ namespace TelreTo.Selmenex.Components.Extensions
                 // client can show text without another request.
                 sb.AppendFormat(DataRenderFormat, column.PropertyName ?? column.Name, jsPropName, visibility, orderable, "function (data, type, row, meta) { var items = " + serialized + "; return " + Globals.PrefixJs + ".utils.enumConverter(data, items); }");
             }
-            else if (column.ModelMetadata.ModelType == typeof(bool) || column.ModelMetadata.ModelType == typeof(bool?))
+            else if (column.ModelMetadata?.ModelType == typeof(bool) || column.ModelMetadata?.ModelType == typeof(bool?))
             {
                 sb.AppendFormat(DataRenderForBooleanFormat, column.PropertyName ?? column.Name, jsPropName, visibility, orderable, "return " + Globals.PrefixJs + ".utils.booleanConverter(data);");
             }

@@ -31,11 +31,11 @@ namespace TelreTo.Selmenex.Components.Grid
         public GridComponent<T> Component => _component;
         public ColumnType ColumnType { get; set; }
         public List<Contracts.IdTextPair> Items { get; set; }
-        public IDictionary<string, object> HtmlAttributes { get; set; }
+        public IDictionary<string, object> HtmlAttributes { get; set; } = new Dictionary<string, object>();
         /// <summary>
         /// None persistent, it's used to iterate in the Column UI Generation sessions
         /// </summary>
-        public IDictionary<string, object> HeaderHtmlAttributes { get; set; }
+        public IDictionary<string, object> HeaderHtmlAttributes { get; set; } = new Dictionary<string, object>();
         public ModelMetadata ModelMetadata { get; set; }
         public List<string> UrlProperties { get; set; }
         /// <summary>
@@ -83,6 +83,13 @@ namespace TelreTo.Selmenex.Components.Grid
             return HeaderHtmlAttributes(attributes.ToDictionary());
         }
 
+        public TColumnBuilder HeaderHtmlAttributes(IDictionary<string, object> attributes)
+        {
+            MergeAttributes(Column.HeaderHtmlAttributes, attributes);
+
+            return this as TColumnBuilder;
+        }
+
         public TColumnBuilder HtmlAttributes(object attributes)
         {
             return HtmlAttributes(attributes.ToDictionary());
@@ -90,7 +97,6 @@ namespace TelreTo.Selmenex.Components.Grid
 
         public TColumnBuilder HtmlAttributes(IDictionary<string, object> attributes)
         {
-            // Merging assumes Column.HtmlAttributes already exists, since nothing here creates it.
             MergeAttributes(Column.HtmlAttributes, attributes);
 
             return this as TColumnBuilder;

@@ -11,5 +11,6 @@ namespace TelreTo.Selmenex.Components.Grid
         bool Visible { get; set; }
         string Width { get; set; }
         IDictionary<string, object> HtmlAttributes { get; }
+        IDictionary<string, object> HeaderHtmlAttributes { get; }
     }
 }
