@@ -148,6 +148,7 @@ namespace TelreTo.Selmenex
         public void SetPosition(ResultPosition position)
         {
             Position = position.GetDisplayName();
+            Properties["positionClass"] = Position;
         }
     }
 

@@ -35,7 +35,7 @@ namespace TelreTo.Selmenex.Tests
         {
             var result = await PostAsync("");
 
-            Assert.Equal(("Success", "Invalid", 3, "error", false), ((string)result["title"], (string)result["content"], (int)result["state"], (string)result["resultState"], (bool)result["isValid"]));
+            Assert.Equal(("Error!", "Invalid", 3, "error", false), ((string)result["title"], (string)result["content"], (int)result["state"], (string)result["resultState"], (bool)result["isValid"]));
             Assert.Equal("top-full-width", (string)result["position"]);
             Assert.Equal("Full Name", (string)result["validations"][0]["name"]);
             Assert.Equal("The Full Name field is required.", (string)result["validations"][0]["messages"][0]);
@@ -92,8 +92,12 @@ namespace TelreTo.Selmenex.Tests
             Assert.Equal(new[] { "Full Name", "E-mail" }, modelState.AsValidationResult<PersonModel>().Select(x => x.Name));
             Assert.Equal("{\"\":{\"errors\":[\"Whole model\"]},\"Name\":{\"errors\":[\"Required\"]},\"Email\":{\"errors\":[\"\"]}}", JsonConvert.SerializeObject(modelState.SerializeErrors()));
 
+            // A posted value whose error has no message gets the fallback message.
+            modelState.SetModelValue("Email", "x", "x");
+            Assert.Equal("[\"Value not valid for property\"]", JsonConvert.SerializeObject(((Dictionary<string, Dictionary<string, object>>)modelState.SerializeErrors())["Email"]["errors"]));
+
             var result = (WebResult)((JsonResult)modelState.AsInvalidWebResult()).Value;
-            Assert.Equal(("Success", "Invalid", ResultState.Error, "top-full-width", 2), (result.Title, result.Content, result.State, result.Position, result.Validations.Count));
+            Assert.Equal(("Error!", "Invalid", ResultState.Error, "top-full-width", 2), (result.Title, result.Content, result.State, result.Position, result.Validations.Count));
         }
     }
 }

@@ -16,8 +16,8 @@ namespace TelreTo.Selmenex.Extensions
     public static class ModelStateExtensions
     {
         /// <summary>
-        /// An error without a message is accepted only when the entry has no raw value; a posted
-        /// value with an empty message makes this throw.
+        /// An error without a message is kept empty only when the entry has no raw value; a posted
+        /// value with an empty message gets the fallback message.
         /// </summary>
         private static string GetErrorMessage(ModelError error, ModelStateEntry modelState)
         {
@@ -31,7 +31,7 @@ namespace TelreTo.Selmenex.Extensions
                 return error.ErrorMessage;
             }
 
-            throw new InvalidOperationException("Value not valid for property");
+            return "Value not valid for property";
         }
 
         private static Dictionary<string, object> SerializeModelState(ModelStateEntry modelState)
@@ -67,11 +67,10 @@ namespace TelreTo.Selmenex.Extensions
                     continue;   
                 }
 
-                // Message is not reset per error, so an error with neither a message nor an
-                // exception repeats the previous error's text for the same key.
-                string message = null;
+                // An error with neither a message nor an exception adds nothing.
                 foreach (var error in errorCollection)
                 {
+                    string message = null;
                     if (string.IsNullOrEmpty(error.ErrorMessage))
                     {
                         if (error.Exception != null)
@@ -172,16 +171,16 @@ namespace TelreTo.Selmenex.Extensions
 
         public static JsonResult AsInvalidWebResult(this ModelStateDictionary modelState)
         {
-            // Always flagged as an error with the "Invalid" message, despite the "Success" title.
+            // Always flagged as an error with the "Invalid" message and the error title.
             return new JsonResult(new WebResult(
-                        title: "Success", content: "Invalid", ResultState.Error, position: ResultPosition.TopFullWidth,
+                        title: BaseWebResult.DefaultErrorMessage, content: "Invalid", ResultState.Error, position: ResultPosition.TopFullWidth,
                         validations: AsValidationResult(modelState)));
         }
 
         public static JsonResult AsInvalidWebResult<TModel>(this ModelStateDictionary modelState)
         {
             return new JsonResult(new WebResult(
-                        title: "Success", content: "Invalid", ResultState.Error, position: ResultPosition.TopFullWidth,
+                        title: BaseWebResult.DefaultErrorMessage, content: "Invalid", ResultState.Error, position: ResultPosition.TopFullWidth,
                         validations: AsValidationResult<TModel>(modelState)));
         }
     }
