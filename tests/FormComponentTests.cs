@@ -55,6 +55,7 @@ namespace TelreTo.Selmenex.Tests
             Assert.Contains("<input class=\"custom-control-input\" data-bind=\"checked: gender\" data-val=\"true\" data-val-required=\"The Gender field is required.\" id=\"Gender\" name=\"Gender\" type=\"radio\" value=\"Male\" /><span class=\"custom-control-label\">Male</span>", html);
             Assert.Contains("<input checked=\"checked\" class=\"custom-control-input\" data-bind=\"checked: gender\" id=\"Gender\" name=\"Gender\" type=\"radio\" value=\"Female\" /><span class=\"custom-control-label\">Female</span>", html);
             Assert.Contains("<input class=\"custom-control-input\" data-bind=\"checked: size\" id=\"size\" name=\"size\" type=\"radio\" value=\"L\" /><span class=\"custom-control-label\">Large</span>", html);
+            // The binding box's own data-bind replaces the one the view gave.
             Assert.Contains("data-bind=\"checked: isActive, selmenexCheckBox: {&quot;selector&quot;:&quot;#IsActive&quot;,&quot;name&quot;:&quot;IsActive&quot;}\"", html);
             Assert.Contains("data-bind=\"checked: gender, selmenexRadio: {&quot;selector&quot;:&quot;#Gender&quot;,&quot;name&quot;:&quot;Gender&quot;}\" id=\"Gender\" name=\"Gender\" type=\"radio\" value=\"Female\" />", html);
         }
@@ -74,7 +75,7 @@ namespace TelreTo.Selmenex.Tests
             var html = await _factory.GetPageAsync("/");
 
             Assert.Contains("<button data-bind=\"click: create, enable: canSave\" tabindex=\"-1\" type=\"submit\"><i class=\"fa fa-save\"></i>&nbsp;<span data-bind=\"selmenexText: actionName, saveText: &#x27;Save&#x27;, updateText: &#x27;Update&#x27;\">Save</span></button><script>", html);
-            Assert.Contains("saveText: &#x27;Create&#x27;, updateText: &#x27;Change&#x27;\">Create</span>", html);
+            Assert.Contains("saveText: &#x27;Create&#x27;, updateText: &#x27;Update Ada\\u0027s record&#x27;\">Create</span>", html);
             Assert.Contains("<button data-bind=\"click: clear\" tabindex=\"-1\" type=\"reset\"><span>Reset</span></button>", html);
             Assert.Throws<ArgumentNullException>(() => new ButtonBuilder(null).Text(""));
         }
@@ -100,6 +101,9 @@ namespace TelreTo.Selmenex.Tests
             // Enum members go out as numbers, and so does the model's gender.
             Assert.Contains("<select id=\"Gender\" name=\"Gender\"><option></option></select><script>jQuery(function(){ jQuery('#Gender').selmenexAutoComplete({\"selector\":\"#Gender\",\"name\":\"Gender\",\"width\":\"100%\",\"minimumInputLength\":0.0,\"placeholder\":\"Seçiniz\",\"data\":[{\"id\":1,\"text\":\"Male\"},{\"id\":2,\"text\":\"Female\"}],\"isArray\":false,\"delay\":500.0,\"initialValues\":[\"2\"]}); });</script>", html);
             Assert.Contains("\"ajax\":{dataType: 'json',method: 'GET',url: '/Home/Cities',type: 'Ajax',delay: 250,data: function(params) { var obj = {text: params.term || '',length: params.page || 30,country: getCountry(),};var ids = selmenex.utils.getAutoCompleteItemsId('Gender');", html);
+            Assert.Contains("processResults: function (result, params) { params.page = params.page || 1; return", html);
+            // A string value is one initial value, not one per character.
+            Assert.Matches("<select id=\"Address_City\" name=\"Address.City\">[^<]*<option></option></select><script>((?!</script>).)*\"initialValues\":\\[\"Ankara\"\\]\\}", html);
             Assert.Contains("data-bind=\"selmenexValue: cityId, selmenexAutoComplete: {", html);
             Assert.Contains("<select id=\"tags\" multiple=\"multiple\" name=\"tags\"></select><script>jQuery(function(){ jQuery('#tags').selmenexAutoComplete({\"change\":onTagsChange,\"selector\":\"#tags\",\"name\":\"tags\",\"width\":\"100%\",\"minimumInputLength\":0.0,\"placeholder\":\"Pick tags\",\"data\":[{\"key\":\"a\",\"text\":\"A\"}],\"isArray\":true,\"delay\":500.0,\"initialValues\":[\"a\",\"b\"]}); });</script>", html);
         }
@@ -109,9 +113,9 @@ namespace TelreTo.Selmenex.Tests
         {
             var html = await _factory.GetPageAsync("/");
 
-            Assert.Contains("<label for=\"\">Full Name</label>", html);
-            Assert.Contains("<label for=\"\">Mail</label>", html);
-            Assert.Contains("<label class=\"control-label\" for=\"\">Born</label>", html);
+            Assert.Contains("<label for=\"Name\">Full Name</label>", html);
+            Assert.Contains("<label for=\"Email\">Mail</label>", html);
+            Assert.Contains("<label class=\"control-label\" for=\"BirthDate\">Born</label>", html);
             Assert.Contains("<div class=\"form-group\"><label class=\"\">Full Name</label><div class=\"\"><input class=\"form-control\" data-bind=\"selmenexValue: name\" id=\"Name\" name=\"Name\" type=\"text\" value=\"Ada\" />", html);
             // The group's binding auto-complete starts from the group's value, Female.
             Assert.Matches("<div class=\"form-group\"><label class=\"col-3\">Gender</label><div class=\"\"><select data-bind=\"selmenexValue: gender, selmenexAutoComplete: \\{[^\"]*&quot;initialValues&quot;:\\[&quot;2&quot;\\]\\}\" id=\"Gender\" name=\"Gender\"><option></option></select></div></div>", html);
@@ -123,7 +127,8 @@ namespace TelreTo.Selmenex.Tests
             var html = await _factory.GetPageAsync("/");
             var fromJson = await _factory.GetPageAsync("/?json=true");
 
-            Assert.Matches("<script>jQuery\\(function\\(\\)\\{ jQuery\\('#[0-9a-f-]{36}'\\)\\.selmenexNotification\\(\\{\"selector\":\"#[0-9a-f-]{36}\"\\}\\); \\}\\);</script>", html);
+            // A component without a name keeps one generated id.
+            Assert.Matches("<script>jQuery\\(function\\(\\)\\{ jQuery\\('#([0-9a-f-]{36})'\\)\\.selmenexNotification\\(\\{\"selector\":\"#\\1\"\\}\\); \\}\\);</script>", html);
             Assert.Matches("<script>selmenex\\.utils\\.notifyInitializer\\(\\{\"type\":\"toastr\",\"id\":\"[0-9a-f]{32}\",\"title\":\"Welcome\",\"content\":\"Hello Ada\",\"position\":\"top-right\"", html);
             Assert.Contains("\"title\":\"Saved\",\"content\":\"Done\"", fromJson);
         }

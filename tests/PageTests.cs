@@ -28,6 +28,7 @@ namespace TelreTo.Selmenex.Tests
         {
             var html = await _factory.GetPageAsync("/Home/Mvvm");
 
+            Assert.Contains("<label for=\"Name\">Full Name</label>", html);
             Assert.Contains("id=\"Name\" name=\"Name\" type=\"text\" value=\"Ada\" />", html);
             Assert.Contains("<input checked=\"checked\" class=\"required-checkbox custom-control-input\" data-bind=\"checked: isActive\"", html);
             Assert.Contains("\"containerId\":\"content\",\"initialValues\":[\"2\"]", html);

@@ -22,9 +22,11 @@ namespace TelreTo.Selmenex.Components
     {
         private readonly string _componentName;
 
+        private string _generatedId;
+
         /// <summary>
-        /// An explicit "id" HTML attribute wins. With no Name, a new Guid is generated on every
-        /// read, so repeated reads give different ids.
+        /// An explicit "id" HTML attribute wins. With no Name, a Guid is generated on the first
+        /// read and kept, so repeated reads give the same id.
         /// </summary>
         public string Id
         {
@@ -35,7 +37,7 @@ namespace TelreTo.Selmenex.Components
                     return (string)HtmlAttributes["id"];
                 }
 
-                return string.IsNullOrWhiteSpace(Name) ? SanitizeId(Guid.NewGuid().ToString()) : SanitizeId(Name);
+                return string.IsNullOrWhiteSpace(Name) ? SanitizeId(_generatedId ?? (_generatedId = Guid.NewGuid().ToString())) : SanitizeId(Name);
             }
         }
 

@@ -420,7 +420,7 @@ namespace TelreTo.Selmenex.Components
             var modelExplorer = modelExpression.ModelExplorer;
             // HtmlGenerator and ViewContext come from the base class that was given the same html
             // helper.
-            return HtmlGenerator.GenerateLabel(ViewContext, modelExplorer, null, null, null);
+            return HtmlGenerator.GenerateLabel(ViewContext, modelExplorer, modelExpression.Name, null, null);
         }
 
         /// <summary>
@@ -435,7 +435,7 @@ namespace TelreTo.Selmenex.Components
                 throw new InvalidOperationException("Null ModelMetadata for " + expressionName);
             }
             var modelExplorer = modelExpression.ModelExplorer;
-            return HtmlGenerator.GenerateLabel(ViewContext, modelExplorer, null, labelText, null);
+            return HtmlGenerator.GenerateLabel(ViewContext, modelExplorer, modelExpression.Name, labelText, null);
         }
 
         /// <summary>
@@ -451,7 +451,7 @@ namespace TelreTo.Selmenex.Components
                 throw new InvalidOperationException("Null ModelMetadata for " + expressionName);
             }
             var modelExplorer = modelExpression.ModelExplorer;
-            return HtmlGenerator.GenerateLabel(ViewContext, modelExplorer, null, labelText, htmlAttributes);
+            return HtmlGenerator.GenerateLabel(ViewContext, modelExplorer, modelExpression.Name, labelText, htmlAttributes);
         }
     }
 }

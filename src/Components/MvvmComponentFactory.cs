@@ -86,19 +86,19 @@ namespace TelreTo.Selmenex.Components
         public virtual IHtmlContent LabelFor<TResult>(Expression<Func<TModel, TResult>> expression)
         {
             var explorer = GetComponentExplorer<TResult>(expression);
-            return HtmlGenerator.GenerateLabel(ViewContext, explorer.ModelExplorer, null, null, null);
+            return HtmlGenerator.GenerateLabel(ViewContext, explorer.ModelExplorer, explorer.Name, null, null);
         }
 
         public virtual IHtmlContent LabelFor<TResult>(Expression<Func<TModel, TResult>> expression, string labelText)
         {
             var explorer = GetComponentExplorer<TResult>(expression);
-            return HtmlGenerator.GenerateLabel(ViewContext, explorer.ModelExplorer, null, labelText, null);
+            return HtmlGenerator.GenerateLabel(ViewContext, explorer.ModelExplorer, explorer.Name, labelText, null);
         }
 
         public virtual IHtmlContent LabelFor<TResult>(Expression<Func<TModel, TResult>> expression, string labelText, object htmlAttributes)
         {
             var explorer = GetComponentExplorer<TResult>(expression);
-            return HtmlGenerator.GenerateLabel(ViewContext, explorer.ModelExplorer, null, labelText, htmlAttributes);
+            return HtmlGenerator.GenerateLabel(ViewContext, explorer.ModelExplorer, explorer.Name, labelText, htmlAttributes);
         }
 
         public virtual TextAreaBuilder<TResult> TextAreaFor<TResult>(Expression<Func<TModel, TResult>> expression)

@@ -257,13 +257,12 @@ namespace TelreTo.Selmenex.Components.AutoComplete
                 settings.Add("containerId", ContainerId);
             }
 
-            // Initial values are always sent as a list of strings. A single value becomes a
-            // one-item list, and null items are dropped. A string is enumerable, so it is split
-            // into one entry per character.
+            // Initial values are always sent as a list of strings. A single value, a string too,
+            // becomes a one-item list, and null items are dropped.
             if (InitialValues != null)
             {
                 var list = new List<string>();
-                if (InitialValues is IEnumerable enumerable)
+                if (InitialValues is IEnumerable enumerable && !(InitialValues is string))
                 {
                     foreach (var item in enumerable)
                     {
@@ -380,9 +379,8 @@ namespace TelreTo.Selmenex.Components.AutoComplete
             var builder = new System.Text.StringBuilder();
             builder.Append("selmenexValue: " + selmenexValue);
             builder.Append(", selmenex" + ComponentName + ": " + serializedSettings);
-            // Adds directly without a key check. Rendering the same component twice throws because
-            // "data-bind" already exists.
-            HtmlAttributes.Add("data-bind", builder);
+            // Replaces a "data-bind" the caller gave or an earlier rendering set.
+            HtmlAttributes["data-bind"] = builder;
             WriteAutoCompleteHtml(writer);
         }
     }

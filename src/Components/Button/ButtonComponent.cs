@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Mvc.Rendering;
 using System;
 using System.IO;
+using System.Web;
 
 namespace TelreTo.Selmenex.Components.Button
 {
@@ -98,9 +99,9 @@ namespace TelreTo.Selmenex.Components.Button
             TextFactory = delegate ()
             {
                 var containerBuilder = new TagBuilder("span");
-                // Text and UpdateText are placed inside single quotes unescaped; a quote in either
-                // would break the binding.
-                containerBuilder.Attributes.Add("data-bind", $"selmenexText: actionName, saveText: '{Text}', updateText: '{UpdateText}'");
+                // Text and UpdateText are escaped for the single-quoted script strings, so a quote
+                // in either keeps the binding valid.
+                containerBuilder.Attributes.Add("data-bind", $"selmenexText: actionName, saveText: '{HttpUtility.JavaScriptStringEncode(Text)}', updateText: '{HttpUtility.JavaScriptStringEncode(UpdateText)}'");
                 containerBuilder.InnerHtml.Append(Text);
                 return containerBuilder;
             };

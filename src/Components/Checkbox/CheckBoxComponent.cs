@@ -239,8 +239,9 @@ namespace TelreTo.Selmenex.Components.Checkbox
             dataBinding.Append(GetBindingInfo());
             dataBinding.Append(", selmenex" + ComponentName + ": " + serializedSettings);
             // Setting data-bind here does not stop GetBindingInfo from adding its own, because
-            // AddSharedHtmlAttributes checks the generated tag, not HtmlAttributes.
-            HtmlAttributes.Add("data-bind", dataBinding);
+            // AddSharedHtmlAttributes checks the generated tag, not HtmlAttributes. It replaces a
+            // data-bind the caller gave.
+            HtmlAttributes["data-bind"] = dataBinding;
 
             WriteCheckboxHtml(writer);
         }

@@ -188,8 +188,8 @@ namespace TelreTo.Selmenex.Components.DatePicker
             // For a Name of "BirthDate" this gives "selmenexValue: birthDate, selmenexDatePicker:
             // {...serialized settings...}".
             dataBinding.Append(", selmenex" + ComponentName + ": " + serializedSettings);
-            // Add throws if the caller already supplied data-bind.
-            HtmlAttributes.Add("data-bind", dataBinding);
+            // Replaces a data-bind the caller supplied.
+            HtmlAttributes["data-bind"] = dataBinding;
             WriteDatePickerHtml(writer);
         }
     }

@@ -107,7 +107,7 @@ namespace TelreTo.Selmenex.Components.Extensions
             sb.Append("return selmenex.utils.toQueryString(obj, ''); " + "},");
             // More pages are reported while page times 30 is below the total; for example, page 2
             // with 75 records gives 60 < 75, so more is true.
-            sb.Append("processResults: function (result, params) { " + "page = params.page || 1; return { results: result.data, pagination: { more: (params.page * 30) < result.recordsTotal } }; },");
+            sb.Append("processResults: function (result, params) { " + "params.page = params.page || 1; return { results: result.data, pagination: { more: (params.page * 30) < result.recordsTotal } }; },");
             var cacheVal = cache ? "true" : "false"; 
             sb.Append("cache:" + cacheVal);
             sb.Append("}");

@@ -166,9 +166,8 @@ namespace TelreTo.Selmenex.Components.Input
             var builder = new StringBuilder();
             builder.Append("selmenexValue: " + viewModelField);
             builder.Append(", selmenex" + ComponentName + ": " + settingsJson);
-            // Add throws if data-bind is already present, so this method must not run twice on the
-            // same attributes.
-            HtmlAttributes.Add("data-bind", builder);
+            // Replaces a data-bind that is already present.
+            HtmlAttributes["data-bind"] = builder;
             // Because data-bind is now set, WriteTextBoxHtml skips its plain selmenexValue binding.
             WriteTextBoxHtml(writer);
         }

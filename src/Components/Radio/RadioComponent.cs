@@ -287,8 +287,8 @@ namespace TelreTo.Selmenex.Components.Radio
             var builder = new StringBuilder();
             builder.Append(GetBindingInfo());
             builder.Append(", selmenex" + ComponentName + ": " + settingsJson);
-            // Add throws if HtmlAttributes already holds data-bind.
-            HtmlAttributes.Add("data-bind", builder);
+            // Replaces a data-bind that HtmlAttributes already holds.
+            HtmlAttributes["data-bind"] = builder;
             WriteRadioHtml(writer);
         }
     }

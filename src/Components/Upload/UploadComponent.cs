@@ -65,7 +65,7 @@ namespace TelreTo.Selmenex.Components.Upload
             dataBindAttribites.Append("selmenex" + ComponentName + ": " + initializer);
             // Must be added before WriteUploadHtml renders the attributes, or the binding would be
             // missing from the markup.
-            HtmlAttributes.Add("data-bind", dataBindAttribites);
+            HtmlAttributes["data-bind"] = dataBindAttribites;
             WriteUploadHtml(writer);
         }
     }
