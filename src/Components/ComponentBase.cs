@@ -228,14 +228,14 @@ namespace TelreTo.Selmenex.Components
             if (modelExplorer == null)
                 return;
 
-            var customValidationHtmlAttributeMethod = HtmlAttributes.ToDictionary(k => k.Key, v => v.Value.ToString());
+            var validationAttributes = HtmlAttributes.ToDictionary(k => k.Key, v => v.Value.ToString());
             ValidationHtmlAttributeProvider.AddAndTrackValidationAttributes(
                 ViewContext,
                 modelExplorer,
                 Name,
-                customValidationHtmlAttributeMethod);
+                validationAttributes);
 
-            HtmlAttributes.Merge(customValidationHtmlAttributeMethod, true);
+            HtmlAttributes.Merge(validationAttributes, true);
         }
 
         /// <summary>

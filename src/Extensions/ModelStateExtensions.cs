@@ -48,15 +48,15 @@ namespace TelreTo.Selmenex.Extensions
         public static object SerializeErrors(this ModelStateDictionary modelState)
         {
             // Keyed by the model-state key, each entry holding its error messages.
-            return modelState.ToDictionary(key => key.Key, key =>
+            return modelState.ToDictionary(entry => entry.Key, entry =>
             {
-                return SerializeModelState(key.Value);
+                return SerializeModelState(entry.Value);
             });
         }
 
         public static List<string> GetModelStateErrorMessages(this ModelStateDictionary modelStateDictionary)
         {
-            var keyValuePairs = new List<string>();
+            var errorMessages = new List<string>();
 
             foreach (var item in modelStateDictionary)
             {
@@ -86,12 +86,12 @@ namespace TelreTo.Selmenex.Extensions
                     if (!(message is null))
                     {
                         // Example: key "Email" with message "Required" becomes "Email:Required".
-                        keyValuePairs.Add(string.Format("{0}:{1}", key, message));
+                        errorMessages.Add(string.Format("{0}:{1}", key, message));
                     }
                 }
             }
 
-            return keyValuePairs;
+            return errorMessages;
         }
 
         public static List<ModelValidationResult> AsValidationResult(this ModelStateDictionary modelState)

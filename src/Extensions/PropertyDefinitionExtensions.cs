@@ -248,17 +248,17 @@ namespace TelreTo.Selmenex.Extensions
                                           .OrderBy(x => x.Label)
                                           .ToList();
 
-            var orderedPositives = definitions.Where(x => x.Order > 0)
-                                              .OrderBy(x => x.Order)
-                                              .ToList().Concat(orderedZeros)
-                                                       .Concat(orderedNegatives)
-                                                       .Distinct().ToList();
+            var orderedDefinitions = definitions.Where(x => x.Order > 0)
+                                                .OrderBy(x => x.Order)
+                                                .ToList().Concat(orderedZeros)
+                                                         .Concat(orderedNegatives)
+                                                         .Distinct().ToList();
 
             // TryAdd keeps the first stored list if two requests build the same key at once;
             // callers share the cached list.
-            PropertiesCache.TryAdd(key, orderedPositives);
+            PropertiesCache.TryAdd(key, orderedDefinitions);
 
-            return orderedPositives;
+            return orderedDefinitions;
         }
     }
 }

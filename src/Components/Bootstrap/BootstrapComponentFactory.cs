@@ -114,14 +114,14 @@ namespace TelreTo.Selmenex.Components.Bootstrap
         /// </summary>
         public virtual AutoCompleteBindingBuilder<TResult> BindAutoCompleteFor<TResult>(Expression<System.Func<TModel, TResult>> expression)
         {
-            var v = GetComponentExplorer();
-            var value = v.Value;
+            var descriptor = GetComponentExplorer();
+            var value = descriptor.Value;
             // An enum value is replaced by its hash code, which for enums equals the underlying
             // integer, so the client sees a number rather than the member name.
             if (value is System.Enum tEnum)
                 value = tEnum.GetHashCode();
 
-            var component = new AutoCompleteBindingComponent<TResult>(ViewContext, v.ModelExplorer, v.Name, value);
+            var component = new AutoCompleteBindingComponent<TResult>(ViewContext, descriptor.ModelExplorer, descriptor.Name, value);
             return new AutoCompleteBindingBuilder<TResult>(component);
         }
 

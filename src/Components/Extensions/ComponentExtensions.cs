@@ -38,12 +38,12 @@ namespace TelreTo.Selmenex.Components.Extensions
             {
                 foreach (var extraParam in dataSource.ExtraParams)
                 {
-                    var hndlrDescriptor = extraParam.Value as ClientHandlerDescriptor;
-                    if (hndlrDescriptor != null)
+                    var handlerDescriptor = extraParam.Value as ClientHandlerDescriptor;
+                    if (handlerDescriptor != null)
                     {
                         // Handler descriptors are written as bare expressions and called on the
                         // client; all other values become string literals through ToString.
-                        funcBuilder.Append("d." + extraParam.Key + " = " + hndlrDescriptor.HandlerName + ";");
+                        funcBuilder.Append("d." + extraParam.Key + " = " + handlerDescriptor.HandlerName + ";");
                     }
                     else
                     {

@@ -102,10 +102,10 @@ namespace TelreTo.Selmenex.Components.Hidden
 
         protected override void WriteHtml(TextWriter writer)
         {
-            TagBuilder passwordTag = GenerateHidden(Name, Value, HtmlAttributes);
-            AddSharedHtmlAttributes(passwordTag);
+            TagBuilder hiddenTag = GenerateHidden(Name, Value, HtmlAttributes);
+            AddSharedHtmlAttributes(hiddenTag);
 
-            passwordTag.WriteTo(writer, HtmlEncoder);
+            hiddenTag.WriteTo(writer, HtmlEncoder);
 
             base.WriteHtml(writer);
         }

@@ -126,10 +126,10 @@ namespace TelreTo.Selmenex.Components.Radio
                         throw new ArgumentNullException("value");
                     }
 
-                    var value2 = Convert.ToString(value, CultureInfo.CurrentCulture);
+                    var valueText = Convert.ToString(value, CultureInfo.CurrentCulture);
                     // The comparison ignores case and uses the current culture, so "Yes" matches a
                     // view-data value "yes".
-                    isChecked = string.Equals(EvalString(ViewContext, expression), value2, StringComparison.OrdinalIgnoreCase);
+                    isChecked = string.Equals(EvalString(ViewContext, expression), valueText, StringComparison.OrdinalIgnoreCase);
                 }
             }
             else
@@ -137,8 +137,8 @@ namespace TelreTo.Selmenex.Components.Radio
                 // With model metadata, the model always decides and any explicit IsChecked is
                 // overwritten; a null model means unchecked.
                 var model = modelExplorer.Model;
-                var value2 = Convert.ToString(value, CultureInfo.CurrentCulture);
-                isChecked = model != null && string.Equals(model.ToString(), value2, StringComparison.OrdinalIgnoreCase);
+                var valueText = Convert.ToString(value, CultureInfo.CurrentCulture);
+                isChecked = model != null && string.Equals(model.ToString(), valueText, StringComparison.OrdinalIgnoreCase);
             }
 
             // Any checked attribute is dropped once the state is known, so it cannot conflict with
@@ -199,8 +199,8 @@ namespace TelreTo.Selmenex.Components.Radio
                 direction = " custom-control-vertical ";
             }
 
-            var radicheckButtonLabel = new TagBuilder("label");
-            radicheckButtonLabel.Attributes.Add("class", "selmenex-component custom-control custom-radio " + direction);
+            var radioButtonLabel = new TagBuilder("label");
+            radioButtonLabel.Attributes.Add("class", "selmenex-component custom-control custom-radio " + direction);
             var labelSpan = new TagBuilder("span");
             labelSpan.AddCssClass("custom-control-label");
             if (!string.IsNullOrEmpty(Label))
@@ -208,8 +208,8 @@ namespace TelreTo.Selmenex.Components.Radio
                 labelSpan.InnerHtml.Append(Label);
             }
 
-            radicheckButtonLabel.InnerHtml.AppendHtml(radioButton);
-            radicheckButtonLabel.InnerHtml.AppendHtml(labelSpan);
+            radioButtonLabel.InnerHtml.AppendHtml(radioButton);
+            radioButtonLabel.InnerHtml.AppendHtml(labelSpan);
 
             // A vertical radio is wrapped in a stacked div, and other directions write the label
             // alone.
@@ -219,12 +219,12 @@ namespace TelreTo.Selmenex.Components.Radio
                 {
                     Attributes = { { "class", "selmenex-component custom-controls-stacked" } }
                 };
-                stackBoundDiv.InnerHtml.AppendHtml(radicheckButtonLabel);
+                stackBoundDiv.InnerHtml.AppendHtml(radioButtonLabel);
                 stackBoundDiv.WriteTo(writer, HtmlEncoder);
             }
             else
             {
-                radicheckButtonLabel.WriteTo(writer, HtmlEncoder);
+                radioButtonLabel.WriteTo(writer, HtmlEncoder);
             }
         }
 

@@ -72,9 +72,9 @@ namespace TelreTo.Selmenex.Components.TimePicker
             if (AddKoBinding
                 && !HtmlAttributes.ContainsKey("data-bind"))
             {
-                var value = Name.ToCamelCase();
+                var viewModelField = Name.ToCamelCase();
                 // Binds the value to the view-model property named by the camel-cased field name.
-                HtmlAttributes.Add("data-bind", "{ selmenexValue: " + value + " }");
+                HtmlAttributes.Add("data-bind", "{ selmenexValue: " + viewModelField + " }");
             }
 
             // Runs before the input tag is created, so the validation attributes end up on it.

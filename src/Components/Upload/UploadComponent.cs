@@ -59,13 +59,13 @@ namespace TelreTo.Selmenex.Components.Upload
             settings.Add("name", Name);
             settings.Add("templateFor", TemplateFor);
             var initializer = ScriptInitializer.Serialize(settings);
-            var dataBindAttribites = new StringBuilder();
+            var dataBinding = new StringBuilder();
             // The binding key is "selmenex" followed by ComponentName, and its value is the serialized
             // settings object.
-            dataBindAttribites.Append("selmenex" + ComponentName + ": " + initializer);
+            dataBinding.Append("selmenex" + ComponentName + ": " + initializer);
             // Must be added before WriteUploadHtml renders the attributes, or the binding would be
             // missing from the markup.
-            HtmlAttributes["data-bind"] = dataBindAttribites;
+            HtmlAttributes["data-bind"] = dataBinding;
             WriteUploadHtml(writer);
         }
     }
