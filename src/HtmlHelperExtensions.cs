@@ -181,7 +181,6 @@ namespace TelreTo.Selmenex
 
         public static ComponentFactory<TModel> Selmenex<TModel>(this IHtmlHelper<TModel> htmlHelper)
         {
-            var md = htmlHelper.MetadataProvider.GetMetadataForType(typeof(TModel));
             return new ComponentFactory<TModel>(htmlHelper);
         }
 

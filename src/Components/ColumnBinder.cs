@@ -35,8 +35,7 @@ namespace TelreTo.Selmenex.Components
         /// </summary>
         protected string GetExpressionNameInternal<TProperty>(Expression<Func<TModel, TProperty>> expression)
         {
-            var result = ModelExpressionProvider.GetExpressionText(expression);
-            return result;
+            return ModelExpressionProvider.GetExpressionText(expression);
         }
 
         /// <summary>

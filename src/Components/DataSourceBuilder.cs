@@ -73,8 +73,7 @@ namespace TelreTo.Selmenex.Components
 
         protected string GenerateUrl(NavigateDescriptor navigateDescriptor)
         {
-            var url = urlGenerator.Generate(viewContext, navigateDescriptor);
-            return url;
+            return urlGenerator.Generate(viewContext, navigateDescriptor);
         }
 
         /// <summary>

@@ -44,8 +44,7 @@ namespace TelreTo.Selmenex.Components
 
         protected string GetExpressionNameInternal<TProperty>(Expression<Func<TModel, TProperty>> expression)
         {
-            var result = ModelExpressionProvider.GetExpressionText(expression);
-            return result;
+            return ModelExpressionProvider.GetExpressionText(expression);
         }
 
         /// <summary>

@@ -54,8 +54,7 @@ namespace TelreTo.Selmenex.Extensions
         {
             var urlHelper = GetUrlGenerator(viewContext);
             // A protected descriptor gets the routed protected URL, not the raw query-string form.
-            var url = urlHelper.Generate(viewContext, navigatable, isRawProtectedUrl: false);
-            return url;
+            return urlHelper.Generate(viewContext, navigatable, isRawProtectedUrl: false);
         }
 
         public static void Url(this INavigatable navigatable, string value)

@@ -36,13 +36,12 @@ namespace TelreTo.Selmenex.Extensions
 
         private static Dictionary<string, object> SerializeModelState(ModelStateEntry modelState)
         {
-            var result = new Dictionary<string, object>
+            return new Dictionary<string, object>
             {
                 {
                     "errors", modelState.Errors.Select(x => GetErrorMessage(x, modelState))
                 }
             };
-            return result;
         }
 
         public static object SerializeErrors(this ModelStateDictionary modelState)

@@ -41,7 +41,7 @@ namespace TelreTo.Selmenex.Extensions
 
         public static bool TryGetBoolean(this SerializationInfo info, string name)
         {
-            object result = null;
+            bool result;
             try
             {
                 result = info.GetBoolean(name);
@@ -51,9 +51,7 @@ namespace TelreTo.Selmenex.Extensions
                 result = info.GetBoolean(name.ToCamelCase());
             }
 
-            // GetBoolean never returns null, so the unboxing cast always succeeds when a lookup
-            // succeeds.
-            return (bool)result;
+            return result;
         }
     }
 }

@@ -41,10 +41,10 @@ namespace TelreTo.Selmenex.Extensions
 
             var display = propInfo.GetCustomAttributes(typeof(DisplayAttribute), false) as DisplayAttribute[];
             if (display == null)
-                return propInfo.Name.ToString();
+                return propInfo.Name;
 
             if (display.Length == 0)
-                return propInfo.Name.ToString();
+                return propInfo.Name;
 
             // Only the first Display attribute counts, and its Name may be null if the attribute
             // sets none.

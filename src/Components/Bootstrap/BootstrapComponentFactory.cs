@@ -40,10 +40,7 @@ namespace TelreTo.Selmenex.Components.Bootstrap
         /// </summary>
         protected virtual ComponentExplorer GetComponentExplorer(object value = null)
         {
-            // The property is already typed as this class, so the cast always yields the same
-            // instance.
-            var component = Component as BootstrapFormGroupComponent<TModel>;
-            var modelExplorer = component.ModelExplorerFactory?.Invoke();
+            var modelExplorer = Component.ModelExplorerFactory?.Invoke();
             value = value ?? HtmlHelper.ViewData.Eval(ComponentName);
             return new ComponentExplorer(ComponentName, modelExplorer, value);
         }

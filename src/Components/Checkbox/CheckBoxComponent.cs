@@ -74,7 +74,7 @@ namespace TelreTo.Selmenex.Components.Checkbox
                 htmlAttributesDictionary.Remove("checked");
             }
 
-            var result = HtmlGenerator.GenerateInput(
+            return HtmlGenerator.GenerateInput(
                    ViewContext,
                    InputType.CheckBox,
                    modelExplorer,
@@ -87,7 +87,6 @@ namespace TelreTo.Selmenex.Components.Checkbox
                    format: null,
                    htmlAttributes: htmlAttributesDictionary
              );
-            return result;
         }
 
         protected string GetBindingInfo()

@@ -149,8 +149,7 @@ namespace TelreTo.Selmenex.Components.Extensions
             var composer = string.Join(",", column.UrlProperties);
             var jsPropName = GetPropertyData(column.Name, column.PropertyName, composer);
             var template = string.Format(GridTemplateRenderFormat, column.ClientTemplate);
-            var formatted = string.Format(DataRenderFormat, column.PropertyName, jsPropName, visibility, "false", template);
-            sb.Append(formatted);
+            sb.AppendFormat(DataRenderFormat, column.PropertyName, jsPropName, visibility, "false", template);
         }
 
         /// <summary>
@@ -171,8 +170,7 @@ namespace TelreTo.Selmenex.Components.Extensions
             var jsPropName = string.Format(PropertyDataFormat, propertyName, propertyName, propertyName, composer);
             // A composable column is always hidden, and it gets the URL properties as both meta
             // and composer.
-            var formatted = string.Format(DataOnlyFormatWithComposer, propertyName, jsPropName, "false", "false");
-            sb.Append(formatted);
+            sb.AppendFormat(DataOnlyFormatWithComposer, propertyName, jsPropName, "false", "false");
         }
 
         public static void SetColumnTypeProperty<T>(this ColumnType columnType,

@@ -54,7 +54,6 @@ namespace TelreTo.Selmenex.Components.Upload
 
         protected override void WriteHtml(TextWriter writer)
         {
-            var camelBind = Name.ToCamelCase();
             var settings = SerializeSettings();
             settings.Add("name", Name);
             settings.Add("templateFor", TemplateFor);

@@ -68,8 +68,7 @@ namespace TelreTo.Selmenex.Components.Upload
             var file = new UploadFile();
             file.Upload = Upload;
             Container.Add(file);
-            var builder = new UploadFileBuilder(file);
-            return builder;
+            return new UploadFileBuilder(file);
         }
     }
 }
