@@ -14,19 +14,19 @@ namespace TelreTo.Selmenex.Extensions
         /// DateTime values use the invariant culture so output does not vary with the server
         /// culture; null stays null.
         /// </summary>
-        private static string TypeParser(KeyValuePair<string, object> selector)
+        private static string TypeParser(KeyValuePair<string, object> pair)
         {
-            if (selector.Value is null)
+            if (pair.Value is null)
             {
                 return null;
             }
 
-            if (!(selector.Value is null) && selector.Value is DateTime)
+            if (!(pair.Value is null) && pair.Value is DateTime)
             {
-                return ((DateTime)selector.Value).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                return ((DateTime)pair.Value).ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
 
-            return selector.Value.ToString();
+            return pair.Value.ToString();
         }
 
         public static string ToQueryString(this NameValueCollection values)
